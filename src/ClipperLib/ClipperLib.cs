@@ -7,6 +7,17 @@ namespace ClipperLib
     // PolyTree & PolyNode classes
     //------------------------------------------------------------------------------
 
+    public struct IntPoint
+    {
+        public Int64 X;
+        public Int64 Y;
+    }
+
+    public class PolyNode
+    {
+        internal List<PolyNode> m_Childs = new List<PolyNode>();
+    }
+
     public class PolyTree : PolyNode
     {
         internal List<PolyNode>  m_AllPolys = new List<PolyNode>();
@@ -66,6 +77,10 @@ namespace ClipperLib
     //------------------------------------------------------------------------------
 
     //used internaly
+    internal class TEdge
+    {
+    }
+
     internal class LocalMinima
     {
         internal Int64 Y;

@@ -14,6 +14,17 @@ namespace RALMEREL
     }
 
     [Serializable]
+    public class GG_Model
+    {
+        public String anchor;
+        public String axis;
+        public float width;
+        public float height;
+        public float depth;
+        public Children[] children;
+    }
+
+    [Serializable]
     public class Children{
         public String partName;
         public String anchor;
@@ -164,6 +175,27 @@ namespace RALMEREL
     }
 
     [Serializable]
+    public class GG_Model_Data : MonoBehaviour
+    {
+        public String anchor;
+        public String axis;
+        public float width;
+        public float height;
+        public float depth;
+        public Children[] children;
+
+        public void setData(GG_Model model)
+        {
+            this.anchor = model.anchor;
+            this.axis = model.axis;
+            this.width = model.width;
+            this.height = model.height;
+            this.depth = model.depth;
+            this.children = model.children;
+        }
+    }
+
+    [Serializable]
     public class LastCurve
     {
         public List<CurveData> vertex = new List<CurveData>();
@@ -186,7 +218,7 @@ namespace RALMEREL
 
         /// <summary>
         /// Deserializes a design; the JSON is first passed through ProcessJSON, so the quoted token
-        /// none is stripped before parsing.
+        /// none reads as null.
         /// </summary>
         public GG_JSON LoadJSON(String json_data)
         {
@@ -234,6 +266,7 @@ namespace RALMEREL
             }
 
             of.GG_Model = GG_Model;
+            of.Meshes = GetMeshes(GG_Model.transform);
             // The timing is recorded before CAD.Draw, so the drawing time is not counted in
             // cabTime.
             commandLine.cabTime = commandLine.TimeCalculate();
@@ -246,11 +279,10 @@ namespace RALMEREL
             // the grandparent.
             if (parent.name == "Drawer" || parent.name == "WLineBottom")
             {
-                foreach (Transform child in parent.transform)
+                // Each move shrinks the child list, so the first child is moved until none is left.
+                while (parent.childCount > 0)
                 {
-                    // Changing parent while enumerating the same transform's children can skip
-                    // entries, because the child list shrinks as it is walked.
-                    child.parent = parent.parent;
+                    parent.GetChild(0).parent = parent.parent;
                 }
             }
         }
@@ -423,6 +455,7 @@ namespace RALMEREL
                 {
                     Plank(child, children);
                 }
+                AddExtra(children.transform);
             }
         }
 
@@ -537,9 +570,8 @@ namespace RALMEREL
 
         private string ProcessJSON(String jsonData)
         {
-            // Replacing with null removes every occurrence of the quoted token none, so "x":"none"
-            // becomes "x": and the result is no longer valid JSON at that spot.
-            return jsonData.Replace("\"none\"",null);
+            // Every quoted token none becomes null, so "x":"none" reads as a missing value.
+            return jsonData.Replace("\"none\"","null");
         }
     }
 }

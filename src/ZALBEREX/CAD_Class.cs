@@ -55,7 +55,6 @@ public class CAD_Class : MonoBehaviour {
 			Pages page = new Pages(i);
 			Transform wb = allWbs [i];
 			List<List<Transform>> allVtxs = new List<List<Transform>> ();
-			List<Lines3D> mygcd = new List<Lines3D>();
 			MeshRenderer[] allPlanks = wb.GetComponentsInChildren<MeshRenderer> ();
 			page.Data.Cabinet_Time = CommandLine.TimeCalculate();
 
@@ -64,6 +63,7 @@ public class CAD_Class : MonoBehaviour {
 			Vector3 c = CAD_Geometry.Centroid (wb);
 			wb.position = c;
 			foreach (MeshRenderer go in allPlanks) {
+				List<Lines3D> mygcd = new List<Lines3D>();
 				List<Transform> vtxList = GetVertices (go.transform);
 				if (vtxList.Count == 0) {
 					Debug.LogError (go.transform.name);
@@ -93,7 +93,7 @@ public class CAD_Class : MonoBehaviour {
 						CAD_Profile pr = vtx.GetComponent<CAD_Profile>();
 						foreach(MyPointsData myDat in pr.myPointsDatas){
 							foreach (Series mySrs in myDat.Series) {
-								mygcd = CAD_Geometry.SplitList(mySrs.Data , this);
+								mygcd.AddRange(CAD_Geometry.SplitList(mySrs.Data , this));
 							}
 						}
 					}
