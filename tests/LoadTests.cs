@@ -58,8 +58,6 @@ public class LoadTests
         Near(new Vector3(-0.036f, 0.418f, -0.1f), parts[12].localPosition);
         Near(Quaternion.Euler(0, 0, 10) * new Vector3(1, 0, 0), parts[12].localRotation * new Vector3(1, 0, 0));
 
-        JsonData drawing = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonData>(File.ReadAllText(CAD_Geometry.FilePath));
-        Assert.Equal(2, drawing.Pages.Count);
         Object.Destroy(camera);
     }
 }

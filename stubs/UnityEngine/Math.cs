@@ -31,8 +31,6 @@ namespace UnityEngine
 
         // Exact, as Unity's Equals is.
         public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
-        public override bool Equals(object other) => other is Vector3 v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(x, y, z);
     }
 
     public struct Vector2
