@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using RALMEREL;
@@ -29,17 +30,20 @@ public class LoadTests
         CAD_Geometry.FilePath = Path.GetTempFileName();
         RalmeRelClass of = camera.GetComponent<RalmeRelClass>();
 
+        // Anchors read the same where the decimal separator is a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
         new RalmeRelModel().Load(File.ReadAllText("data/design.json"), camera.GetComponent<CommandLine>());
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
         Assert.Equal(2, of.json数据.models.Length);
         Assert.Null(of.json数据.models[1].children[6].openway);
         Assert.Equal("柜柜", of.GG_Model.name);
         // The part without anchor is left out, the Drawer's planks lifted into the cabinet, and the
-        // door without 门 children built alone.
+        // doors without 门 children (one has none, one a nameless child) built alone.
         Assert.Equal(new[] { "LeftSide", "RightSide", "Shelf", "DrawerFront", "DrawerBottom", "门板", "Handle",
-                             "LeftSide", "RightSide", "Shelf", "Crown", "Rack", "Tray", "SingleDoor" },
+                             "LeftSide", "RightSide", "Shelf", "Crown", "Rack", "Tray", "SingleDoor", "SingleDoor" },
                      of.Meshes.Select(mesh => mesh.name));
-        Assert.Equal(new[] { "SingleDoor", "SingleDoor" }, of.柜柜门.Select(door => door.name));
+        Assert.Equal(new[] { "SingleDoor", "SingleDoor", "SingleDoor" }, of.柜柜门.Select(door => door.name));
         Transform[] parts = of.Meshes.Select(mesh => mesh.transform).ToArray();
         Near(new Vector3(-1.164f, 0, 0), parts[1].localPosition);
         Assert.Equal("Wardrobe", parts[4].parent.name);

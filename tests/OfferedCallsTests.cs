@@ -40,6 +40,15 @@ public class OfferedCallsTests
         LoadTests.Near(new Vector3(2, 0, 0), model.AbsoluteCentroid(root));
         LoadTests.Near(new Vector3(2, 0, 10), model.Centroid(root));
         LoadTests.Near(new Vector3(0, 0, -1), model.CameraAngle() * Vector3.forward);
+
+        // The drawing's framing blends a grandchild in world space, then goes halfway from the
+        // camera at (0, 2, 10): (2 + 6/2 + 4) / 3 = 3 and 6/2 / 3 = 1.
+        GameObject camera = Player.Scene();
+        GameObject grandchild = new GameObject("grandchild");
+        grandchild.transform.position = new Vector3(6, 0, 6);
+        grandchild.transform.parent = root.GetChild(0);
+        LoadTests.Near(new Vector3(-1.5f, 0, 4.5f), CAD_Geometry.Centroid(root));
+        Object.Destroy(camera);
     }
 
     [Fact]

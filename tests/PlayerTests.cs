@@ -52,7 +52,7 @@ public class PlayerTests
     public void AnEdgeBehindAnotherPlankAddsNoSegment()
     {
         // Only the front plank's outline is drawn: the plank behind it lies inside that outline.
-        Data page = Run("data/sight.json", "0.02", out _, out _).Pages.Single().Data;
+        Data page = Run("data/sight.json", "0.01", out _, out _).Pages.Single().Data;
         float[][] points = page.Points.SelectMany(line => new[] { line.start, line.end }).ToArray();
         float left = points.Min(p => p[0]), right = points.Max(p => p[0]);
         float bottom = points.Min(p => p[1]), top = points.Max(p => p[1]);

@@ -2,6 +2,7 @@ using ZALBEREX;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace RALMEREL
@@ -297,11 +298,10 @@ namespace RALMEREL
             string postionX = anchor[0];
             string postiony = anchor[1];
             string postionz = anchor[2];
-            // float.Parse uses the current culture, so a locale with a comma decimal separator
-            // will read these values differently.
-            float x = float.Parse(postionX);
-            float y = float.Parse(postiony);
-            float z = float.Parse(postionz);
+            // Parsed with the invariant culture, so a dot is the decimal separator on every machine.
+            float x = float.Parse(postionX, CultureInfo.InvariantCulture);
+            float y = float.Parse(postiony, CultureInfo.InvariantCulture);
+            float z = float.Parse(postionz, CultureInfo.InvariantCulture);
             float width = model.width;
             float height = model.height;
             float depth = model.depth;
@@ -487,11 +487,11 @@ namespace RALMEREL
             {
                 bool isUpperSingleDoor = false;//是否上门
                 // A door keeps its children only if some child name contains 平 or 门. Otherwise its
-                // children are cleared, so only the door box is built. This loop throws if the
-                // door has no children array or a child has a null name.
-                foreach (Children ch in Child.children)
+                // children are cleared, so only the door box is built. A missing children array
+                // counts as empty, and a child without a name as one without 平 or 门.
+                foreach (Children ch in Child.children ?? new Children[0])
                 {
-                    string cName = ch.partName;
+                    string cName = ch.partName ?? "";
                     isUpperSingleDoor = (cName.Contains("平") || cName.Contains("门"));
                     if (isUpperSingleDoor)
                     {

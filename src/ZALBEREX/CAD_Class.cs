@@ -55,7 +55,7 @@ public class CAD_Class : MonoBehaviour {
 			Pages page = new Pages(i);
 			Transform wb = allWbs [i];
 			List<List<Transform>> allVtxs = new List<List<Transform>> ();
-			MeshRenderer[] allPlanks = wb.GetComponentsInChildren<MeshRenderer> ();
+			MeshRenderer[] allPlanks = wb.GetComponentsInChildren<MeshRenderer> (true);
 			page.Data.Cabinet_Time = CommandLine.TimeCalculate();
 
 			wb.parent = null;
@@ -158,7 +158,7 @@ public class CAD_Class : MonoBehaviour {
 	/// vertices give 8 joints.
 	/// </summary>
 	List<Transform> GetVertices(Transform plank){
-		Mesh plankMesh = plank.GetComponent<MeshFilter> ().mesh;
+		Mesh plankMesh = plank.GetComponent<MeshFilter> ().sharedMesh;
 		List < Vector3 > d1 = new List<Vector3> ();
 		List < Transform > lt = new List<Transform> ();
 		foreach (Vector3 v in plankMesh.vertices) {

@@ -27,14 +27,14 @@ namespace ZALBEREX// Modify profile by changing models positions.
                 {
                     centroid += T.position;
                     if (T.childCount > 0)
-                        centroid += Centroid(T);
+                        centroid += new RALMEREL.RalmeRelModel().AbsoluteCentroid(T);
                 }
                 // Divides by the direct child count plus one, while deeper levels are added as
-                // already-averaged vectors. Example: two leaf children at (2,0,0) and (4,0,0) give
-                // (6,0,0)/3 = (2,0,0).
+                // already-averaged world vectors (AbsoluteCentroid). Example: two leaf children at
+                // (2,0,0) and (4,0,0) give (6,0,0)/3 = (2,0,0).
                 centroid /= (counts + 1);
                 Vector3 cameraPoint = Camera.main.transform.position;
-                centroid = new Vector3(cameraPoint.x / 2 - centroid.x / 2, 0, -centroid.z / 2 + cameraPoint.x / 2);
+                centroid = new Vector3(cameraPoint.x / 2 - centroid.x / 2, 0, -centroid.z / 2 + cameraPoint.z / 2);
             }
             return centroid;
 
@@ -42,7 +42,7 @@ namespace ZALBEREX// Modify profile by changing models positions.
         public static List<Transform> DrawVertice(Transform plank)
         {
             MeshFilter TG = plank.GetComponent<MeshFilter>();
-            Mesh Mesh = TG.mesh;
+            Mesh Mesh = TG.sharedMesh;
             List<Vector3> vertxList = new List<Vector3>();
             List<Transform> vertices = new List<Transform>();
             foreach (Vector3 V in Mesh.vertices)

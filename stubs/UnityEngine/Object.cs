@@ -110,6 +110,8 @@ namespace UnityEngine
             foreach (Transform child in transform) found.AddRange(child.GetComponentsInChildren<T>());
             return found.ToArray();
         }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>();
     }
 
     public class MonoBehaviour : Component

@@ -12,6 +12,9 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
+
+        // The stand-in never copies a mesh, so the shared one is the same.
+        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public class MeshRenderer : Component
