@@ -14,7 +14,7 @@ namespace UnityEngine
         public Mesh mesh { get; set; }
 
         // The stand-in never copies a mesh, so the shared one is the same.
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
+        public Mesh sharedMesh => mesh;
     }
 
     public class MeshRenderer : Component
