@@ -3,6 +3,11 @@ using System.Collections.Generic;
 
 namespace ClipperLib
 {
+    internal class ClipperException : Exception
+    {
+        public ClipperException(string description) : base(description) {}
+    }
+
     //------------------------------------------------------------------------------
     // PolyTree & PolyNode classes
     //------------------------------------------------------------------------------

@@ -1,15 +1,5 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
-
-
-namespace ClipperLib
-{
-    internal class ClipperException : Exception
-    {
-        public ClipperException(string description) : base(description) {}
-    }
-} // ClipperLib namespace
 
 namespace ZALBEREX
 {
