@@ -160,11 +160,11 @@ namespace RALMEREL
             float rotateX = 0;
             float rotateY = 0;
             float rotateZ = 0;
-            // The offsets are percentages of the door size via iLength. For example, with width
+            // The offsets are percentages of the door size via Percent. For example, with width
             // 200 and distance 15 the offset is 30, so x = -170.
-            float x = -width + iLength(distance, width);
+            float x = -width + Percent(distance, width);
             float y = height / 2;
-            float z = depth + iLength(scale, depth);
+            float z = depth + Percent(scale, depth);
 
             // Only the "x.x" orientation turns the handle, and only that orientation changes Z for
             // left or right.
@@ -175,19 +175,19 @@ namespace RALMEREL
                 case "right":
                     if (modelAxis == "x.x")
                     {
-                        x = -width - iLength(scale, width);
-                        z = depth - iLength(distance, depth);
+                        x = -width - Percent(scale, width);
+                        z = depth - Percent(distance, depth);
                     }
                     else
                     {
-                        x = -iLength(distance,width);
+                        x = -Percent(distance,width);
                     }
                     break;
                 case "left":
                     if (modelAxis == "x.x")
                     {
-                        x = -width - iLength(scale, width);
-                        z = iLength(distance, depth);
+                        x = -width - Percent(scale, width);
+                        z = Percent(distance, depth);
                     }
                     break;
                 default:
@@ -275,9 +275,9 @@ namespace RALMEREL
             }
         }
 
-        private float iLength(float a,float b)
+        private float Percent(float a,float b)
         {
-            // This returns a percent of b. For example, iLength(15, 200) = 30.
+            // This returns a percent of b. For example, Percent(15, 200) = 30.
             return (a * b)/100;
         }
 

@@ -227,9 +227,9 @@ namespace RALMEREL
         }
 
         /// <summary>
-        /// Despite its name, url is handed straight to LoadJSON and parsed as JSON text.
+        /// json_data is the design's JSON text, handed straight to LoadJSON.
         /// </summary>
-        public void Load(string url, CommandLine commandLine)
+        public void Load(string json_data, CommandLine commandLine)
         {
             cmdLine = commandLine;
 
@@ -237,12 +237,12 @@ namespace RALMEREL
             // both components must exist before Load runs.
             CAD_Class CAD = Camera.main.GetComponent<CAD_Class>();
 
-            GG_JSON Datas = LoadJSON(url);
-            RalmeRelClass of = Camera.main.GetComponent<RalmeRelClass>();
+            GG_JSON Datas = LoadJSON(json_data);
+            RalmeRelClass ggc = Camera.main.GetComponent<RalmeRelClass>();
             RalmeRel gg = new RalmeRel();
 			// The parsed design is stored on the RalmeRelClass component so other components can
 			// reach it at runtime.
-			of.json数据 = (Datas);
+			ggc.json数据 = Datas;
             // All cabinets are parented under this one root, which is then handed to
             // RalmeRelClass.GG_Model.
             GameObject GG_Model = new GameObject("柜柜");
@@ -266,8 +266,8 @@ namespace RALMEREL
                 count++;          
             }
 
-            of.GG_Model = GG_Model;
-            of.Meshes = GetMeshes(GG_Model.transform);
+            ggc.GG_Model = GG_Model;
+            ggc.Meshes = GetMeshes(GG_Model.transform);
             // The timing is recorded before CAD.Draw, so the drawing time is not counted in
             // cabTime.
             commandLine.cabTime = commandLine.TimeCalculate();
@@ -414,7 +414,7 @@ namespace RALMEREL
         /// </summary>
         void Plank(Children Child, GameObject Parent)
         {
-            GameObject children = null;
+            GameObject node = null;
 
             RalmeRel gg = new RalmeRel();
             PartAdjustment adjust = new PartAdjustment();
@@ -423,39 +423,39 @@ namespace RALMEREL
             switch (Type.partType)
             {
                 case PartType.Parent:
-                    children = gg.AddEmptyGameObject(Child.partName);
-                    gg.SetParent(Child, children, Parent);
+                    node = gg.AddEmptyGameObject(Child.partName);
+                    gg.SetParent(Child, node, Parent);
                     break;
 
                 case PartType.Plank:
-                    children = gg.BoxGeometry(Child, Parent);
+                    node = gg.BoxGeometry(Child, Parent);
                     // The edge rotation runs after BoxGeometry, because SetEdgeAngle offsets from
                     // the position BoxGeometry set.
                     if (Child.rotateEdge != null)
                     {
-                        adjust.SetEdgeAngle(children, Parent, Child);
+                        adjust.SetEdgeAngle(node, Parent, Child);
                     }
                     break;
 
                 case PartType.CurvePlank:
-                    children = gg.CurveGeometry(Child, Parent);
+                    node = gg.CurveGeometry(Child, Parent);
                     // LastCurve overwrites the rotation, position and scale that CurveGeometry
                     // produced.
-                    adjust.LastCurve(children, Parent, Child);
+                    adjust.LastCurve(node, Parent, Child);
                     break;
 
                 case PartType.Door:
-                    children = gg.BoxGeometry(Child, Parent );
+                    node = gg.BoxGeometry(Child, Parent );
                     break;
             }
 
-            if (children != null && Child.children != null)
+            if (node != null && Child.children != null)
             {
                 foreach (Children child in Child.children)
                 {
-                    Plank(child, children);
+                    Plank(child, node);
                 }
-                AddExtra(children.transform);
+                AddExtra(node.transform);
             }
         }
 

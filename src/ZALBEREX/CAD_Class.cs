@@ -63,7 +63,7 @@ public class CAD_Class : MonoBehaviour {
 			Vector3 c = CAD_Geometry.Centroid (wb);
 			wb.position = c;
 			foreach (MeshRenderer go in allPlanks) {
-				List<Lines3D> mygcd = new List<Lines3D>();
+				List<Lines3D> lines3Ds = new List<Lines3D>();
 				List<Transform> vtxList = GetVertices (go.transform);
 				if (vtxList.Count == 0) {
 					Debug.LogError (go.transform.name);
@@ -93,7 +93,7 @@ public class CAD_Class : MonoBehaviour {
 						CAD_Profile pr = vtx.GetComponent<CAD_Profile>();
 						foreach(MyPointsData myDat in pr.myPointsDatas){
 							foreach (Series mySrs in myDat.Series) {
-								mygcd.AddRange(CAD_Geometry.SplitList(mySrs.Data , this));
+								lines3Ds.AddRange(CAD_Geometry.SplitList(mySrs.Data , this));
 							}
 						}
 					}
@@ -118,9 +118,9 @@ public class CAD_Class : MonoBehaviour {
 						}
 					}
 				}
-				foreach (Lines3D che in mygcd) {
-					Vector2 v1= CAD_Geometry.V3ToV25(che.start);
-					Vector2 v2= CAD_Geometry.V3ToV25(che.end);
+				foreach (Lines3D line in lines3Ds) {
+					Vector2 v1= CAD_Geometry.V3ToV25(line.start);
+					Vector2 v2= CAD_Geometry.V3ToV25(line.end);
 					Points pn = new Points();
 					float[] pn1 = new float[]{v1.x,v1.y};
 					float[] pn2 = new float[]{v2.x,v2.y};
@@ -159,19 +159,19 @@ public class CAD_Class : MonoBehaviour {
 	/// </summary>
 	List<Transform> GetVertices(Transform plank){
 		Mesh plankMesh = plank.GetComponent<MeshFilter> ().sharedMesh;
-		List < Vector3 > d1 = new List<Vector3> ();
-		List < Transform > lt = new List<Transform> ();
+		List < Vector3 > vertxList = new List<Vector3> ();
+		List < Transform > vertices = new List<Transform> ();
 		foreach (Vector3 v in plankMesh.vertices) {
-			if (!d1.Contains (v)) {
+			if (!vertxList.Contains (v)) {
 				GameObject MyJoint = new GameObject ("vertex");
 				MyJoint.transform.parent = plank;
 				MyJoint.transform.localPosition = v;
-				d1.Add (v);
-				lt.Add (MyJoint.transform);
+				vertxList.Add (v);
+				vertices.Add (MyJoint.transform);
 				MyJoint.AddComponent<CAD_Profile>().setProfile(v , false);
 			}
 		}
-		return lt;
+		return vertices;
 	}
 	public void _StartCoroutine(IEnumerator iEnumerator){
 		StartCoroutine (iEnumerator);

@@ -41,11 +41,11 @@ namespace ZALBEREX// Modify profile by changing models positions.
         }
         public static List<Transform> DrawVertice(Transform plank)
         {
-            MeshFilter TG = plank.GetComponent<MeshFilter>();
-            Mesh Mesh = TG.sharedMesh;
+            MeshFilter meshFilter = plank.GetComponent<MeshFilter>();
+            Mesh mesh = meshFilter.sharedMesh;
             List<Vector3> vertxList = new List<Vector3>();
             List<Transform> vertices = new List<Transform>();
-            foreach (Vector3 V in Mesh.vertices)
+            foreach (Vector3 V in mesh.vertices)
             {
                 if (!vertxList.Contains(V))// Eliminate repetition in model
                 {
@@ -302,28 +302,28 @@ namespace ZALBEREX// Modify profile by changing models positions.
         }
         public static Transform See(Transform point, Transform target)
         {
-            Vector3 dir = point.position;
+            Vector3 start = point.position;
             Vector3 finish = target.position;
 
             // Linecast reports only the first collider on the segment. Null means nothing lies
             // between the two points.
-            bool checkingPoint = Physics.Linecast(dir, finish, out RaycastHit _Hit);
+            bool checkingPoint = Physics.Linecast(start, finish, out RaycastHit _Hit);
             if (checkingPoint)  // Draw Line
             {
-                Debug.DrawLine(dir, finish, Color.white);
+                Debug.DrawLine(start, finish, Color.white);
                 return _Hit.transform;
             }
             return null;
         }
         public static bool CanSee(Transform point, Transform target)
         {
-            Vector3 dir = point.position;
+            Vector3 start = point.position;
             Vector3 finish = target.position;
 
-            bool checkingPoint = Physics.Linecast(dir, finish, out RaycastHit _Hit);
+            bool checkingPoint = Physics.Linecast(start, finish, out RaycastHit _Hit);
             if (checkingPoint)  // Draw Line
             {
-                Debug.DrawLine(dir, finish, Color.white);
+                Debug.DrawLine(start, finish, Color.white);
                 // point must carry a CAD_Profile.
                 point.GetComponent<CAD_Profile>().lookingAt = _Hit.transform; /// Give data
                 // Matching is by name, so any object sharing the target's name counts as seen.
@@ -348,10 +348,10 @@ namespace ZALBEREX// Modify profile by changing models positions.
         }
         public static string WatchingAt(Transform point, Transform target)
         {
-            Vector3 dir = point.position;
+            Vector3 start = point.position;
             Vector3 finish = target.position;
 
-            bool checkingPoint = Physics.Linecast(dir, finish, out RaycastHit _Hit);
+            bool checkingPoint = Physics.Linecast(start, finish, out RaycastHit _Hit);
             if (checkingPoint)
                 return _Hit.transform.name;
             // "Nothing" is returned when the segment is clear.
@@ -359,13 +359,13 @@ namespace ZALBEREX// Modify profile by changing models positions.
         }
         public static Transform DrawRay(Transform point, Transform target)
         {
-            Vector3 dir = point.position;
+            Vector3 start = point.position;
             Vector3 finish = target.position;
 
-            bool checkingPoint = Physics.Linecast(dir, finish, out RaycastHit _Hit);
+            bool checkingPoint = Physics.Linecast(start, finish, out RaycastHit _Hit);
             if (checkingPoint)  // Draw Line
             {
-                Debug.DrawLine(dir, finish, Color.white);
+                Debug.DrawLine(start, finish, Color.white);
                 return _Hit.transform;
             }
             return null;
