@@ -34,9 +34,7 @@ namespace RALMEREL
             float localPosy = localPos.y;
             float localPosz = -localPos.z;
 
-            Vector3 nowPos = new Vector3(part.transform.localPosition.x, 
-                                         part.transform.localPosition.y, 
-                                         part.transform.localPosition.z);
+            Vector3 nowPos = part.transform.localPosition;
 
             // Scale is reset, so the curved mesh is taken to be built at final size.
             part.transform.localScale = new Vector3(1, 1, 1); //当前缩放
@@ -155,8 +153,7 @@ namespace RALMEREL
             float depth = Child.depth * 2;
             float distance = 15;
             float scale = 100;
-            // This works out to 0.25.
-            float pinScale = 1 / (1 / 0.25f);
+            float pinScale = 0.25f;
             float rotateX = 0;
             float rotateY = 0;
             float rotateZ = 0;

@@ -247,7 +247,6 @@ namespace RALMEREL
             // RalmeRelClass.GG_Model.
             GameObject GG_Model = new GameObject("柜柜");
 
-            int count = 1;
             foreach (GG_Model model in Datas.models)
             {
                 //生成柜体
@@ -263,7 +262,6 @@ namespace RALMEREL
                 // anchor.
                 wardrobe.transform.position = postion;
                 wardrobe.transform.parent = GG_Model.transform;
-                count++;          
             }
 
             ggc.GG_Model = GG_Model;
@@ -274,7 +272,7 @@ namespace RALMEREL
             CAD.Draw();
         }
 
-        private void AddExtra(UnityEngine.Transform parent)
+        private void AddExtra(Transform parent)
         {
             // Only nodes named Drawer or WLineBottom are flattened. Their children are moved up to
             // the grandparent.
@@ -293,8 +291,6 @@ namespace RALMEREL
             // The anchor must hold at least three comma-separated numbers. Otherwise the indexing
             // or float.Parse throws.
             string[] anchor = model.anchor.Split(',');
-            string axis = model.axis;
-            string a = "Wardrobe";
             string postionX = anchor[0];
             string postiony = anchor[1];
             string postionz = anchor[2];
@@ -302,12 +298,9 @@ namespace RALMEREL
             float x = float.Parse(postionX, CultureInfo.InvariantCulture);
             float y = float.Parse(postiony, CultureInfo.InvariantCulture);
             float z = float.Parse(postionz, CultureInfo.InvariantCulture);
-            float width = model.width;
-            float height = model.height;
-            float depth = model.depth;
 
             Vector3 anchorValue = new Vector3(x, y, z);
-            GameObject Wardrobe = new GameObject(a);
+            GameObject Wardrobe = new GameObject("Wardrobe");
             Wardrobe.AddComponent<GG_Model_Data>().setData(model);
 
             Wardrobe.transform.localPosition = anchorValue;
@@ -321,19 +314,19 @@ namespace RALMEREL
             return Wardrobe;
         }
 
-        public UnityEngine.Quaternion CameraAngle()
+        public Quaternion CameraAngle()
         {
-            return UnityEngine.Quaternion.Euler(0, 180, 0);
+            return Quaternion.Euler(0, 180, 0);
         }
 
         /// <summary>
         /// The camera distance is added only on Z. For example, a centroid of (1, 2, 3) with the
         /// default distance gives (1, 2, 13).
         /// </summary>
-        public UnityEngine.Vector3 Centroid(UnityEngine.Transform root,float camera_distance = 10)
+        public Vector3 Centroid(Transform root,float camera_distance = 10)
         {
-            UnityEngine.Vector3 vector3 = AbsoluteCentroid(root);
-            vector3 = new UnityEngine.Vector3(vector3.x, vector3.y, vector3.z + camera_distance);
+            Vector3 vector3 = AbsoluteCentroid(root);
+            vector3 = new Vector3(vector3.x, vector3.y, vector3.z + camera_distance);
             return vector3;
         }
 
@@ -342,9 +335,9 @@ namespace RALMEREL
         /// divides by childCount + 1. It is a weighted blend rather than a true mean, and returns
         /// zero for a leaf.
         /// </summary>
-        public UnityEngine.Vector3 AbsoluteCentroid(UnityEngine.Transform root)
+        public Vector3 AbsoluteCentroid(Transform root)
         {
-            UnityEngine.Vector3 vector3 = UnityEngine.Vector3.zero;
+            Vector3 vector3 = Vector3.zero;
             if (root.childCount > 0)
             {
                 foreach (Transform transform in root)
@@ -359,7 +352,7 @@ namespace RALMEREL
             return vector3;
         }
 
-        private MeshRenderer[] GetMeshes(UnityEngine.Transform root)
+        private MeshRenderer[] GetMeshes(Transform root)
         {
             List<MeshRenderer> mesh = new List<MeshRenderer>();
             foreach (Transform child in root.transform)
@@ -373,7 +366,7 @@ namespace RALMEREL
         /// Front Face and Side Face nodes are skipped together with their whole subtrees.
         /// SingleDoor transforms are also collected into the shared door list.
         /// </summary>
-        private void setMeshes(UnityEngine.Transform node, List<MeshRenderer> meshes)
+        private void setMeshes(Transform node, List<MeshRenderer> meshes)
         {
             RalmeRelClass gg = Camera.main.GetComponent<RalmeRelClass>();
             foreach (Transform child in node.transform)
@@ -393,7 +386,7 @@ namespace RALMEREL
             }
         }
 
-        private bool haveMeshRenderer(UnityEngine.Transform node)
+        private bool haveMeshRenderer(Transform node)
         {
             // Part Hole nodes never contribute a renderer, even if they carry one, but their
             // children are still visited.
@@ -465,10 +458,7 @@ namespace RALMEREL
             if (Child.partName == null) { Child.partName = "NoName"; }
 
             //忽略没有参数的节点
-            if (Child.anchor != null && Child.axis != null)
-            {
-            }
-            else
+            if (Child.anchor == null || Child.axis == null)
             {
                 // A part lacking either anchor or axis is ignored, and so is everything beneath
                 // it.
@@ -480,7 +470,7 @@ namespace RALMEREL
             DefineType type = new DefineType();
 
             //曲线红酒杯架
-            bool isCurvePlank = Child.lastCurve != null && Child.lastCurve.vertex != null && Child.lastCurve.vertex.Count > 0 && partName != "Door" ? true : false;
+            bool isCurvePlank = Child.lastCurve != null && Child.lastCurve.vertex != null && Child.lastCurve.vertex.Count > 0 && partName != "Door";
 
             //柜门//编号树处理
             if (partName == "SingleDoor")

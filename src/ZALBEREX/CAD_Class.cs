@@ -60,8 +60,7 @@ public class CAD_Class : MonoBehaviour {
 
 			wb.parent = null;
 		
-			Vector3 c = CAD_Geometry.Centroid (wb);
-			wb.position = c;
+			wb.position = CAD_Geometry.Centroid (wb);
 			foreach (MeshRenderer go in allPlanks) {
 				List<Lines3D> lines3Ds = new List<Lines3D>();
 				List<Transform> vtxList = GetVertices (go.transform);
@@ -122,10 +121,8 @@ public class CAD_Class : MonoBehaviour {
 					Vector2 v1= CAD_Geometry.V3ToV25(line.start);
 					Vector2 v2= CAD_Geometry.V3ToV25(line.end);
 					Points pn = new Points();
-					float[] pn1 = new float[]{v1.x,v1.y};
-					float[] pn2 = new float[]{v2.x,v2.y};
-					pn.start = pn1;
-					pn.end = pn2;
+					pn.start = new float[]{v1.x,v1.y};
+					pn.end = new float[]{v2.x,v2.y};
 					page.Data.Points.Add (pn);
 				}
 				// Recomputed after each plank, so the count covers all planks of this cabinet so

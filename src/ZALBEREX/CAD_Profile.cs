@@ -376,7 +376,7 @@ namespace ZALBEREX// Modify profile by changing models positions.
             // The ray follows the point's own forward axis and stops after 1000 units.
             Ray ray = new Ray(point.position, point.forward);
 
-            bool checkHit = (Physics.Raycast(ray, out RaycastHit raycastHit, distance));
+            bool checkHit = Physics.Raycast(ray, out RaycastHit raycastHit, distance);
             if (checkHit)
             {
                 Debug.DrawLine(ray.origin, raycastHit.point);
@@ -449,13 +449,12 @@ namespace ZALBEREX// Modify profile by changing models positions.
         }
         public static Vector3 getDifference(Transform start, Transform end)
         {
-            Vector3 difference = new Vector3();
             Vector3 pos = start.transform.localPosition;
             Vector3 pos2 = end.transform.localPosition;
 
             // Each position is local to its own parent, so the result only means something when
             // both share a parent.
-            difference = pos - pos2;
+            Vector3 difference = pos - pos2;
 
             return difference;
         }
